@@ -1,0 +1,7 @@
+namespace com.evrivo.lib.BlazorComponents.Models.Enums;
+
+public enum EIconButtonState
+{
+    Default,
+    Hidden
+}
