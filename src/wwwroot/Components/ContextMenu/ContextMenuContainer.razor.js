@@ -1,0 +1,1 @@
+export { onThrottledMouseMove } from "./ContextMenu.razor.js";
