@@ -63,15 +63,27 @@ public sealed class ExampleApp : IAsyncLifetime
     }
 }
 
-public class BrowserTests(ExampleApp app) : IClassFixture<ExampleApp>
+public class BrowserTests(ExampleApp app) : IClassFixture<ExampleApp>, IDisposable
 {
+    private readonly List<string> _errors = [];
+
     private async Task<IPage> OpenExample()
     {
         var page = await app.Browser.NewPageAsync();
+        // Any script or .NET error but the 404 of the missing connexion file fails the test.
+        page.Console += (_, message) =>
+        {
+            if (message.Type == "error" && !message.Text.Contains("404"))
+            {
+                _errors.Add(message.Text);
+            }
+        };
         await page.GotoAsync(app.Url);
         await Expect(page.Locator("#menu-state")).ToHaveTextAsync("hidden");
         return page;
     }
+
+    public void Dispose() => Assert.Empty(_errors);
 
     [Fact]
     public async Task ContextMenuOpensUnderItsContextAndClosesOnAClickOutside()
