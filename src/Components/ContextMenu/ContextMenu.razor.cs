@@ -106,7 +106,7 @@ public class ContextMenu : AContextMenu
 
     private Task OnTrigger2(MouseEventArgs args)
     {
-        return OnTrigger(new Pos(args.PageX, args.PageY));
+        return OnTrigger(new Pos(args));
     }
 
     private async Task OnTrigger(Pos cursor)
