@@ -144,7 +144,7 @@ public class BrowserTests(ExampleApp app) : IClassFixture<ExampleApp>, IDisposab
         await Expect(page.Locator("#file-name")).ToHaveTextAsync("drop.json");
         await Expect(page.Locator("#file-base64")).ToHaveTextAsync("eyJhIjoxfQ==");
 
-        await page.DispatchEventAsync(".file-input .fa-times", "click");
+        await page.ClickAsync(".file-input .fa-times");
         await Expect(page.Locator("#file-name")).ToBeEmptyAsync();
         await Expect(page.Locator("#file-base64")).ToBeEmptyAsync();
     }

@@ -31,7 +31,7 @@ namespace com.evrivo.lib.BlazorComponents.Components.Buttons
 
             var Result = Href;
 
-            Result = Regex.Replace(Result, @"[?&]+[cC][Aa][Ll][Ll][Bb][Aa][Cc][Kk][Uu][Rr][Ii]=[^&]*", "");
+            Result = Regex.Replace(Result, @"([?&]+)[cC][Aa][Ll][Ll][Bb][Aa][Cc][Kk][Uu][Rr][Ii]=[^&]*&?", "$1");
             if (!Result.EndsWith("?") && !Result.EndsWith("&"))
             {
                 if (Result.Contains("?"))
