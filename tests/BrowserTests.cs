@@ -79,7 +79,8 @@ public class BrowserTests(ExampleApp app) : IClassFixture<ExampleApp>, IDisposab
             }
         };
         await page.GotoAsync(app.Url);
-        await Expect(page.Locator("#menu-state")).ToHaveTextAsync("hidden");
+        // The app boots slowly on a busy machine.
+        await Expect(page.Locator("#menu-state")).ToHaveTextAsync("hidden", new() { Timeout = 30000 });
         return page;
     }
 

@@ -94,21 +94,28 @@ namespace com.evrivo.lib.BlazorComponents.Components.Container
             }
             await Task.Delay(this.OnLoadDelay);
             Connector Result = new Connector();
-            var _httpClient = new HttpClient();
-            var msg = await RequestBuilder.Create()
+            using var _httpClient = new HttpClient();
+            using var msg = await RequestBuilder.Create()
                 .SetUrl(this.Url)
                 .Build();
             msg.SetBrowserRequestMode(BrowserRequestMode.Cors);
             msg.SetBrowserRequestCredentials(BrowserRequestCredentials.Include);
-            var resultRequest = await _httpClient.SendAsync(msg);
+            try
+            {
+                using var resultRequest = await _httpClient.SendAsync(msg);
 
-            if (!resultRequest.IsSuccessStatusCode)
-            {
-                Console.WriteLine(await resultRequest.ReadContentAsString());
+                if (!resultRequest.IsSuccessStatusCode)
+                {
+                    Console.WriteLine(await resultRequest.ReadContentAsString());
+                }
+                else
+                {
+                    Result = await resultRequest.ReadJsonContent<Connector>();
+                }
             }
-            else
+            catch (HttpRequestException)
             {
-                Result = await resultRequest.ReadJsonContent<Connector>();
+                // The server is unreachable or the cross-origin request failed: not connected.
             }
 
             if (Result?.IsConnected ?? false)

@@ -9,7 +9,7 @@ using Microsoft.JSInterop;
 
 namespace com.evrivo.lib.BlazorComponents.Components.ContextMenu;
 
-public class ContextMenu : AContextMenu
+public class ContextMenu : AContextMenu, IAsyncDisposable
 {
     [Parameter] public string Style { get; set; } = "";
 
@@ -31,6 +31,7 @@ public class ContextMenu : AContextMenu
 
     private IJSObjectReference? Module { get; set; }
     private DotNetObjectReference<ContextMenu>? _selfReference;
+    private IJSObjectReference? _mouseMoveListener;
     private ElementReference _context;
     public string MenuStyle = "";
     private BoundingClientRect _dimensions = new();
@@ -61,7 +62,7 @@ public class ContextMenu : AContextMenu
             Module ??= await JsRuntime.InvokeAsync<IJSObjectReference>("import", JavascriptFile);
             _selfReference = DotNetObjectReference.Create(this);
             const int throttle = 100;
-            await Module.InvokeVoidAsync("onThrottledMouseMove", _context, _selfReference, throttle);
+            _mouseMoveListener = await Module.InvokeAsync<IJSObjectReference>("onThrottledMouseMove", _context, _selfReference, throttle);
         }
 
         await base.OnAfterRenderAsync(firstRender);
@@ -284,10 +285,10 @@ public class ContextMenu : AContextMenu
     {
         return HorizontalOrientation switch
         {
-            HOrientation.West => $"right: calc(100vw - {menu.X:.}px + {VOffset});",
-            HOrientation.East => $"left: calc({menu.X:.}px + {VOffset});",
-            HOrientation.Center => $"left: max(0,1fr); right: calc(100vw - {menu.X:.}px + {VOffset});",
-            HOrientation.None => $"left: calc({menu.X:.}px + {VOffset});",
+            HOrientation.West => $"right: calc(100vw - {menu.X:.}px + {HOffset});",
+            HOrientation.East => $"left: calc({menu.X:.}px + {HOffset});",
+            HOrientation.Center => $"left: max(0,1fr); right: calc(100vw - {menu.X:.}px + {HOffset});",
+            HOrientation.None => $"left: calc({menu.X:.}px + {HOffset});",
             _ => throw new ArgumentOutOfRangeException()
         };
     }
@@ -297,26 +298,26 @@ public class ContextMenu : AContextMenu
         return VertialOrientation switch
         {
             VOrientation.North =>
-                $" bottom: calc(100vh - {menu.Y:.}px + {HOffset});",
+                $" bottom: calc(100vh - {menu.Y:.}px + {VOffset});",
             VOrientation.South =>
-                $"top: calc({menu.Y:.}px + {HOffset}); ",
+                $"top: calc({menu.Y:.}px + {VOffset}); ",
             VOrientation.Center =>
-                $" bottom: calc(100vh - {menu.Y:.}px + {HOffset});",
+                $" bottom: calc(100vh - {menu.Y:.}px + {VOffset});",
             VOrientation.None => "",
             _ => throw new ArgumentOutOfRangeException()
         };
     }
 
-    private Action<MouseEventArgs>? GetOnmouseleaveEvent()
+    private Func<MouseEventArgs, Task>? GetOnmouseleaveEvent()
     {
         foreach (var closeTrigger in CloseTrigger)
         {
             switch (closeTrigger)
             {
                 case ECloseTrigger.ContextMouseOut:
-                    return args => { OnContextMouseOut(new Pos(args)); };
+                    return args => OnContextMouseOut(new Pos(args));
                 case ECloseTrigger.MouseMove:
-                    return args => { HideAndCancelDelay(); };
+                    return args => HideAndCancelDelay();
             }
         }
 
@@ -340,5 +341,23 @@ public class ContextMenu : AContextMenu
         __builder.AddElementReferenceCapture(11, __value => _context = __value);
         __builder.AddContent(12, Context);
         __builder.CloseElement();
+    }
+
+    public async ValueTask DisposeAsync()
+    {
+        Dispose();
+
+        if (_mouseMoveListener is not null)
+        {
+            await _mouseMoveListener.InvokeVoidAsync("dispose");
+            await _mouseMoveListener.DisposeAsync();
+        }
+
+        if (Module is not null)
+        {
+            await Module.DisposeAsync();
+        }
+
+        _selfReference?.Dispose();
     }
 }

@@ -7,7 +7,7 @@ using Microsoft.JSInterop;
 
 namespace com.evrivo.lib.BlazorComponents.Components.ContextMenu;
 
-public class ContextMenuContainer: ComponentBase
+public class ContextMenuContainer: ComponentBase, IAsyncDisposable
 {
     private const string JavascriptFile = "./_content/com.evrivo.lib.BlazorComponents/Components/ContextMenu/ContextMenuContainer.razor.js";
     private IJSObjectReference Module {get; set;} = default!;
@@ -17,6 +17,7 @@ public class ContextMenuContainer: ComponentBase
     public int ContextBackgroundZIndex = 10000;
     private List<ContextMenu> ContextMenus {get;set;} = new();
     private DotNetObjectReference<ContextMenuContainer> selfReference = default!;
+    private IJSObjectReference? mouseMoveListener;
 
     protected override void OnInitialized()
     {
@@ -30,7 +31,7 @@ public class ContextMenuContainer: ComponentBase
             Module ??= await JsRuntime.InvokeAsync<IJSObjectReference>("import", JavascriptFile);
             selfReference = DotNetObjectReference.Create(this);
             const int throttleAtMs = 500;
-            await Module.InvokeVoidAsync("onThrottledMouseMove", _backgound, selfReference, throttleAtMs);
+            mouseMoveListener = await Module.InvokeAsync<IJSObjectReference>("onThrottledMouseMove", _backgound, selfReference, throttleAtMs);
         }
         await base.OnAfterRenderAsync(firstRender);
     }
@@ -117,5 +118,18 @@ public class ContextMenuContainer: ComponentBase
             builder.AddContent(14, contextMenu.Menu);
             builder.CloseElement();
         }
+    }
+    public async ValueTask DisposeAsync()
+    {
+        if (mouseMoveListener is not null)
+        {
+            await mouseMoveListener.InvokeVoidAsync("dispose");
+            await mouseMoveListener.DisposeAsync();
+        }
+        if (Module is not null)
+        {
+            await Module.DisposeAsync();
+        }
+        selfReference?.Dispose();
     }
 }

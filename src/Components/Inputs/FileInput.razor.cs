@@ -149,7 +149,8 @@ public class FileInput : ComponentBase, IAsyncDisposable
     protected override void OnInitialized()
     {
         bool format = Accept.Split(',')
-            .Any(t => t[0] != '.' && t != "*");
+            .Select(t => t.Trim())
+            .Any(t => !t.StartsWith('.') && t != "*");
 
         if (format)
         {
@@ -187,7 +188,7 @@ public class FileInput : ComponentBase, IAsyncDisposable
             foreach (IBrowserFile browserFile in eventArgs.GetMultipleFiles())
             {
                 string normalizedFileName = browserFile.Name.Trim().ToLower();
-                bool verification = acceptedExtensions.All(t => !normalizedFileName.Contains(t));
+                bool verification = acceptedExtensions.All(t => !normalizedFileName.EndsWith(t));
 
                 if (verification)
                 {
@@ -217,13 +218,14 @@ public class FileInput : ComponentBase, IAsyncDisposable
 
             Task progressUpdater = UpdateProgress(fileStream, _cancellationTokenSource.Token);
 
-            BoundStream = fileStream;
+            MemoryStream loadedStream = new();
+            await fileStream.CopyToAsync(loadedStream, _cancellationTokenSource.Token);
+            loadedStream.Position = 0;
+            BoundStream = loadedStream;
 
             if (ReadBase64)
             {
-                await using CryptoStream base64Stream = new(fileStream, new ToBase64Transform(), CryptoStreamMode.Read);
-                using StreamReader base64Reader = new(base64Stream);
-                BoundFileBase64 = await base64Reader.ReadToEndAsync(_cancellationTokenSource.Token);
+                BoundFileBase64 = Convert.ToBase64String(loadedStream.ToArray());
             }
 
             await progressUpdater;
@@ -256,13 +258,13 @@ public class FileInput : ComponentBase, IAsyncDisposable
             _percentage = Math.Round((double)intPosition / maximum * 100, MidpointRounding.AwayFromZero);
 
             await Task.Delay(100, token);
-            await Task.Run(StateHasChanged, token);
+            await InvokeAsync(StateHasChanged);
 
             intPosition = stream.Position;
         }
 
         _percentage = 100;
-        await Task.Run(StateHasChanged, token);
+        await InvokeAsync(StateHasChanged);
         _percentage = 0;
     }
 
