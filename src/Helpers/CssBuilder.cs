@@ -45,12 +45,4 @@ public readonly struct CssBuilder
     {
         return _classes.Count > 0 ? string.Join(" ", _classes) : null;
     }
-
-    /// <summary>
-    /// String representation.
-    /// </summary>
-    public override string? ToString()
-    {
-        return Build();
-    }
 }
