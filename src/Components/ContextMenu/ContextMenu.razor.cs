@@ -105,7 +105,7 @@ public class ContextMenu : AContextMenu, IAsyncDisposable
         return _dimensions.Intersect(cursor);
     }
 
-    private Task OnTrigger2(MouseEventArgs args)
+    private Task OnMouseTrigger(MouseEventArgs args)
     {
         return OnTrigger(new Pos(args));
     }
@@ -329,9 +329,9 @@ public class ContextMenu : AContextMenu, IAsyncDisposable
     {
         __builder.OpenElement(0, "div");
         __builder.AddAttribute(1, "id", ContextId);
-        __builder.AddAttribute(2, "ondblclick", EventCallback.Factory.Create<MouseEventArgs>(this, Trigger == ETrigger.DbClick ? OnTrigger2 : null));
-        __builder.AddAttribute(3, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, Trigger == ETrigger.Click ? OnTrigger2 : null));
-        __builder.AddAttribute(4, "oncontextmenu", EventCallback.Factory.Create<MouseEventArgs>(this, Trigger == ETrigger.RightClick ? OnTrigger2 : null));
+        __builder.AddAttribute(2, "ondblclick", EventCallback.Factory.Create<MouseEventArgs>(this, Trigger == ETrigger.DbClick ? OnMouseTrigger : null));
+        __builder.AddAttribute(3, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, Trigger == ETrigger.Click ? OnMouseTrigger : null));
+        __builder.AddAttribute(4, "oncontextmenu", EventCallback.Factory.Create<MouseEventArgs>(this, Trigger == ETrigger.RightClick ? OnMouseTrigger : null));
         __builder.AddEventPreventDefaultAttribute(5, "oncontextmenu", Trigger == ETrigger.RightClick);
         __builder.AddAttribute(6, "onmouseleave", EventCallback.Factory.Create<MouseEventArgs>(this, GetOnmouseleaveEvent()));
         __builder.AddAttribute(7, "onwheel", EventCallback.Factory.Create<WheelEventArgs>(this, OnWheel));

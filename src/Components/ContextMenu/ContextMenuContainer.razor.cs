@@ -100,7 +100,7 @@ public class ContextMenuContainer: ComponentBase, IAsyncDisposable
         builder.AddAttribute(1, "class", "background-menu");
         builder.AddAttribute(2, "style", GetBackGroundStyle());
         builder.AddAttribute(3, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, OnClickOutSide));
-        builder.AddAttribute(4, "onwheel", EventCallback.Factory.Create<WheelEventArgs>(this, new Func<WheelEventArgs, Task>(OnWheel)));
+        builder.AddAttribute(4, "onwheel", EventCallback.Factory.Create<WheelEventArgs>(this, OnWheel));
         builder.AddAttribute(5, "oncontextmenu", EventCallback.Factory.Create<MouseEventArgs>(this, OnClickOutSide));
         builder.AddEventPreventDefaultAttribute(6, "oncontextmenu", true);
         builder.AddAttribute(7, "b-vvtkiad4ss");
@@ -111,8 +111,8 @@ public class ContextMenuContainer: ComponentBase, IAsyncDisposable
             ContextMenu contextMenu = ContextMenus[i];
             builder.OpenElement(9, "div");
             builder.AddAttribute(10, "style", GetMenuStyle(i));
-            builder.AddAttribute(11, "onmouseleave", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<Task>(contextMenu.OnMouseOut)));
-            builder.AddAttribute(12, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, new Func<MouseEventArgs, Task>(contextMenu.OnClickIn)));
+            builder.AddAttribute(11, "onmouseleave", EventCallback.Factory.Create<MouseEventArgs>(this, contextMenu.OnMouseOut));
+            builder.AddAttribute(12, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, contextMenu.OnClickIn));
             builder.AddAttribute(13, "b-vvtkiad4ss");
             builder.SetKey(contextMenu.ContextId);
             builder.AddContent(14, contextMenu.Menu);

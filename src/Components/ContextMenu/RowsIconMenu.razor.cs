@@ -57,7 +57,7 @@ public class RowsIconMenu : AContextMenu
                 menuBuilder.OpenComponent<RowsIconMenuRow>(17);
                 menuBuilder.AddComponentParameter(18, "Content", content);
                 menuBuilder.AddComponentParameter(19, "StyleMenu", StyleMenu);
-                menuBuilder.AddComponentParameter(20, "OnShow", EventCallback.Factory.Create(this, new Func<Task>(() => HideAll(content.Id))));
+                menuBuilder.AddComponentParameter(20, "OnShow", EventCallback.Factory.Create(this, () => HideAll(content.Id)));
                 menuBuilder.AddComponentParameter(21, "TriggerDelay", TriggerDelay);
                 menuBuilder.AddComponentParameter(22, "PositionMenuAuto", PositionMenuAuto);
                 menuBuilder.AddComponentReferenceCapture(23, value => Row = (RowsIconMenuRow)value);
