@@ -211,7 +211,7 @@ public class DragZone<T> : ComponentBase, IDragZone<T>, IBaseZone
     protected override void BuildRenderTree(RenderTreeBuilder __builder)
     {
         __builder.OpenElement(0, "div");
-        __builder.AddAttribute(1, "draggable", GetDragZone());
+        __builder.AddAttribute(1, "draggable", IsDragEnabled());
         __builder.AddAttribute(2, "ondragstart", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<DragEventArgs>(this, ZoneExtent.GetDragStartEvent<T>(this)));
         __builder.AddAttribute(3, "style", GetStyle());
         __builder.AddAttribute(4, "class", GetClass());
@@ -219,7 +219,7 @@ public class DragZone<T> : ComponentBase, IDragZone<T>, IBaseZone
         __builder.CloseElement();
     }
 
-    private string GetDragZone()
+    private string IsDragEnabled()
     {
         return Enabled
             ? "true"
