@@ -148,11 +148,11 @@ public class FileInput : ComponentBase, IAsyncDisposable
 
     protected override void OnInitialized()
     {
-        bool format = Accept.Split(',')
+        bool incompatibleFormat = Accept.Split(',')
             .Select(t => t.Trim())
             .Any(t => !t.StartsWith('.') && t != "*");
 
-        if (format)
+        if (incompatibleFormat)
         {
             throw new FormatException("Format incompatible");
         }
@@ -188,9 +188,9 @@ public class FileInput : ComponentBase, IAsyncDisposable
             foreach (IBrowserFile browserFile in eventArgs.GetMultipleFiles())
             {
                 string normalizedFileName = browserFile.Name.Trim().ToLower();
-                bool verification = acceptedExtensions.All(t => !normalizedFileName.EndsWith(t));
+                bool noExtensionMatches = acceptedExtensions.All(t => !normalizedFileName.EndsWith(t));
 
-                if (verification)
+                if (noExtensionMatches)
                 {
                     return Task.CompletedTask;
                 }
@@ -244,23 +244,23 @@ public class FileInput : ComponentBase, IAsyncDisposable
 
     private async Task UpdateProgress(Stream stream, CancellationToken token)
     {
-        long intPosition = stream.Position;
+        long position = stream.Position;
         long maximum = stream.Length;
 
 
-        while (intPosition < maximum && _loading)
+        while (position < maximum && _loading)
         {
             if (token.IsCancellationRequested)
             {
                 throw new TaskCanceledException();
             }
 
-            _percentage = Math.Round((double)intPosition / maximum * 100, MidpointRounding.AwayFromZero);
+            _percentage = Math.Round((double)position / maximum * 100, MidpointRounding.AwayFromZero);
 
             await Task.Delay(100, token);
             await InvokeAsync(StateHasChanged);
 
-            intPosition = stream.Position;
+            position = stream.Position;
         }
 
         _percentage = 100;
