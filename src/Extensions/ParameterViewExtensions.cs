@@ -11,9 +11,6 @@ public static class ParameterViewExtensions
 {
     public static bool DidParameterChange<T>(this ParameterView parameters, string parameterName, T parameterValue)
     {
-
-        bool changed = parameters.TryGetValue<T>(parameterName, out var oldvalue) && !EqualityComparer<T>.Default.Equals(oldvalue, parameterValue);
-
-        return changed;
+        return parameters.TryGetValue<T>(parameterName, out var newValue) && !EqualityComparer<T>.Default.Equals(newValue, parameterValue);
     }
 }
