@@ -94,7 +94,7 @@ namespace com.evrivo.lib.BlazorComponents.Components.Container
             }
             await Task.Delay(this.OnLoadDelay);
             Connector Result = new Connector();
-            using var _httpClient = new HttpClient();
+            using var httpClient = new HttpClient();
             using var msg = await RequestBuilder.Create()
                 .SetUrl(this.Url)
                 .Build();
@@ -102,7 +102,7 @@ namespace com.evrivo.lib.BlazorComponents.Components.Container
             msg.SetBrowserRequestCredentials(BrowserRequestCredentials.Include);
             try
             {
-                using var resultRequest = await _httpClient.SendAsync(msg);
+                using var resultRequest = await httpClient.SendAsync(msg);
 
                 if (!resultRequest.IsSuccessStatusCode)
                 {
